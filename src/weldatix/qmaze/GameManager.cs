@@ -2,10 +2,8 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Umeng;
-using UnityEngine.Rendering;
 
 namespace weldatix.qmaze
 {
