@@ -300,7 +300,7 @@ public class CommonDefine
     /// <returns></returns>
     public static GameLevelConfigData GetGameLevelConfigData(enGameModle gameModle)
     {
-        if (gameModle == enGameModle.Standard)
+        if (gameModle == enGameModle.ModleStandard)
         {
             foreach (var glcd in gameLevelConfigDataStandard)
             {

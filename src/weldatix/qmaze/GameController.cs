@@ -172,6 +172,9 @@ namespace weldatix.qmaze
                     listCreatedChildMaze.Add(engine);
                 }
 
+                //子迷宫交换，在取出生点和终点位置之前
+                ChangeChildMazePos();
+
                 // The player appears at the start maze's finish cell, which is its centre.
                 player.setPosition(startMazeEngine.transform.TransformPoint(startMazeEngine.getFinishPositionList()[0].toVector3()));
 
@@ -181,12 +184,8 @@ namespace weldatix.qmaze
                 // maze when mazes swap.
                 finishTransform.parent = endMazeEngine.getMazeData()[finishPosList[0].x][finishPosList[0].y].geometry.transform;
                 finishTransform.localPosition = Vector3.zero;
-                // This world position is taken before the swap below moves the mazes.
-                // RefreshPlayerGoal recomputes it from the end maze's current transform.
+                // RefreshPlayerGoal recomputes this from the end maze's current transform after a swap.
                 player.setGoal(endMazeEngine.transform.TransformPoint(finishPosList[0].toVector3()), goalReachedHandler);
-
-                //子迷宫交换
-                ChangeChildMazePos();
 
                 // The base maze is generated last, after every child exit has been added to its
                 // exit list.
@@ -407,6 +406,13 @@ namespace weldatix.qmaze
         public void childMazePieceHandler(QMazePieceData pieceData)
         {
             pieceData.geometry.GetComponent<MeshRenderer>().material = childMazeMaterialPrefab;
+            listMazePiecesGo.Add(pieceData.geometry);
+        }
+
+        public void baseMazePieceHandler(QMazePieceData pieceData)
+        {
+            pieceData.geometry.GetComponent<MeshRenderer>().material = baseMazeMaterialPrefab;
+            listMazePiecesGo.Add(pieceData.geometry);
         }
 
         public void baseMazeGenerateCompleteHandler(QMazeEngine mazeEngine)
