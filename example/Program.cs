@@ -150,7 +150,7 @@ public class Host
         }
     }
 
-    /// <summary>A top-down map of all mazes in the base maze's cells: # wall, @ ball, o bean, G goal, ~ hidden maze.</summary>
+    /// <summary>A top-down map of all mazes in the base maze's cells, drawn from the engines' maze data.</summary>
     public static string Map(GameController gc)
     {
         QMazePieceData[][] baseData = gc.baseMazeEngine.getMazeData();
@@ -190,10 +190,7 @@ public class Host
             foreach (QMazeOutputDirection dir in QMazeOutput.dx.Keys.Where(d => cell.Value.open[(int)d]))
             {
                 cells.TryGetValue((x + QMazeOutput.dx[dir], y + QMazeOutput.dy[dir]), out QMazePieceData next);
-                if (next == null || next.open[(int)QMazeOutput.opposite[dir]])
-                {
-                    grid[2 * x + 1 + QMazeOutput.dx[dir], 2 * y + 1 + QMazeOutput.dy[dir]] = ' ';
-                }
+                grid[2 * x + 1 + QMazeOutput.dx[dir], 2 * y + 1 + QMazeOutput.dy[dir]] = next != null && next.open[(int)QMazeOutput.opposite[dir]] ? ' ' : '*';
             }
         }
         foreach (HuangDouPrefab bean in gc.listHuangDou.Where(b => b != null && b.gameObject.activeInHierarchy))
@@ -203,7 +200,7 @@ public class Host
         Mark(gc.finishTransform.position, 'G');
         Mark(gc.player.transform.position, '@');
 
-        StringBuilder map = new StringBuilder("map (@ ball, o bean, G goal, # wall, . small maze, ~ hidden small maze; tap X Y):\n");
+        StringBuilder map = new StringBuilder("map (@ ball, o bean, G goal, # wall, * exit that meets no exit, . small maze, ~ hidden small maze; tap X Y):\n");
         for (int digit = width > 10 ? 10 : 1; digit >= 1; digit /= 10)
         {
             map.Append("    ");
