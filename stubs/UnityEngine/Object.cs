@@ -160,13 +160,18 @@ namespace UnityEngine
             T component = new T();
             if (component is Transform newTransform)
             {
+                // The new transform takes the old one's place among its siblings.
                 newTransform.gameObject = this;
                 newTransform.localPosition = transform.localPosition;
-                newTransform.children.AddRange(transform.children);
+                newTransform.parentTransform = transform.parentTransform;
+                newTransform.children = transform.children;
                 newTransform.children.ForEach(c => c.parentTransform = newTransform);
-                Transform oldParent = transform.parent;
+                List<Transform> siblings = transform.parentTransform?.children;
+                if (siblings != null)
+                {
+                    siblings[siblings.IndexOf(transform)] = newTransform;
+                }
                 transform = newTransform;
-                newTransform.SetParent(oldParent, false);
                 return component;
             }
             component.gameObject = this;
