@@ -58,17 +58,10 @@ namespace UnityEngine
             DestroyImmediate(obj);
         }
 
+        /// <summary>The game destroys only whole objects, with their children.</summary>
         public static void DestroyImmediate(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                go.DestroyTree();
-            }
-            else if (obj is Component component && obj != null)
-            {
-                component.gameObject.components.Remove(component);
-                component.Kill();
-            }
+            (obj as GameObject)?.DestroyTree();
         }
     }
 
