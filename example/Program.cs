@@ -74,11 +74,13 @@ public class Host
             Vector3 centre = new Vector3(Screen.width / 2, Screen.height / 2, 0);
             Vector3 move = words[1] == "forward" ? new Vector3(0, 100, 0) : words[1] == "back" ? new Vector3(0, -100, 0) : words[1] == "left" ? new Vector3(-100, 0, 0) : new Vector3(100, 0, 0);
             Input.mousePosition = centre;
+            SceneRunner.Guard(() => gamePanel.OnPointerDown(new PointerEventData()));
             SceneRunner.Guard(() => gamePanel.OnBeginDrag(new PointerEventData()));
             Input.mousePosition = centre + move;
             SceneRunner.Guard(() => gamePanel.OnDrag(new PointerEventData()));
             SceneRunner.Run(words.Length > 2 ? float.Parse(words[2]) : 0.5f);
             SceneRunner.Guard(() => gamePanel.OnEndDrag(new PointerEventData()));
+            SceneRunner.Guard(() => gamePanel.OnPointerUp(new PointerEventData()));
         }
         else if (command == "zoom" && words.Length == 2 && gamePanel.gameObject.activeInHierarchy)
         {
@@ -111,7 +113,8 @@ public class Host
         SceneRunner.Run(0.2f);
     }
 
-    /// <summary>The texts of the active Texts, the buttons that can be pressed and, while a level is on, the map.</summary>
+    /// <summary>The texts of the active Texts, the sprites and fills of the active Images, the buttons that can be pressed
+    /// and, while a level is on, the sides of the direction buttons and the view slider, the view and the map.</summary>
     public void PrintScreen()
     {
         StringBuilder screen = new StringBuilder("----------------------------------------\n");
@@ -122,9 +125,15 @@ public class Host
             screen.Append("levels (x = locked): " + string.Join(" ", levelChosePanel.listLevelChoseButton.Select(b => b.thisLevelCount + (b.lockImage.gameObject.activeSelf ? "x" : ""))) + "\n");
         }
         screen.Append("buttons: " + string.Join(" ", scene.buttons.Where(b => b.go.activeInHierarchy).Select(b => b.key).Distinct()) + "\n");
-        if (scene.gameManager.gamePanel.gameObject.activeInHierarchy)
+        GamePanel gamePanel = scene.gameManager.gamePanel;
+        GameController gc = scene.gameManager.gameController;
+        if (gamePanel.gameObject.activeInHierarchy)
         {
-            screen.Append(Map(scene.gameManager.gameController));
+            screen.Append("direction buttons: " + gamePanel.playButtonsGo.transform.parent.gameObject.name + ", view slider: " + gamePanel.viewSlider.transform.parent.parent.gameObject.name + "\n");
+            Vector3 view = gc.mazeCamera.transform.position;
+            (int x, int y) = Cell(gc, view);
+            screen.Append("view: above cell " + x + " " + y + ", height " + Math.Round(view.y - gc.player.transform.position.y, 1) + "\n");
+            screen.Append(Map(gc));
         }
         Console.Write(screen);
     }
@@ -143,6 +152,11 @@ public class Host
         if (text != null && text.text != "")
         {
             screen.Append(node.gameObject.name + ": " + text.text.Replace("\n", " ") + "\n");
+        }
+        Image image = node.GetComponent<Image>();
+        if (image != null && (image.sprite != null || image.fillAmount < 1f))
+        {
+            screen.Append(node.gameObject.name + ": " + string.Join(" ", new[] { image.sprite?.name, image.fillAmount < 1f ? "fill " + Math.Round(image.fillAmount, 2) : null }.Where(part => part != null)) + "\n");
         }
         for (int i = 0; i < node.childCount; i++)
         {

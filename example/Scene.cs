@@ -55,6 +55,12 @@ public class Scene
         Fill(gm, scene.canvas.transform);
         gm.promptText.gameObject.SetActive(false);
 
+        // Entry 0 of the position lists is the screen's left, entry 1 its right.
+        foreach (List<Transform> sides in new[] { gm.gamePanel.listControleButtonPos, gm.gamePanel.listViewSliderPos })
+        {
+            sides[0].gameObject.name = "left";
+            sides[1].gameObject.name = "right";
+        }
         GameObject viewSliderHolder = Child(gm.gamePanel.transform, "viewSliderHolder");
         gm.gamePanel.viewSlider.transform.parent = viewSliderHolder.transform;
 
@@ -80,6 +86,7 @@ public class Scene
         gc.huangDouHolderTra = Child(root.transform, "HuangDouHolder").transform;
         gc.player = Model(root, "Player").AddComponent<QPuzzleGamePlayer>();
         gc.player.gameObject.tag = "Player";
+        gc.player.gameObject.AddComponent<BoxCollider>();
         gc.playerAlpha = gc.player.gameObject.AddComponent<QMaterialAlpha>();
         gc.finishTransform = Model(root, "Goal").transform;
         gc.finishAlpha = gc.finishTransform.gameObject.AddComponent<QMaterialAlpha>();

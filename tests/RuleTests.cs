@@ -151,10 +151,20 @@ public class RuleTests
     }
 
     [Fact]
-    public void TapsOnTheBaseMazeOrInTheStandardModeSwapNothing()
+    public void TapsOnTheBaseMazeOrTheBallLongPressesAndTapsInTheStandardModeSwapNothing()
     {
         StartLevel("modle2x2");
         Run("tap 0 0");
+        Assert.False(gm.gamePanel.isChangePosIng);
+        Run("tap " + MapCell(ball));
+        Assert.False(gm.gamePanel.isChangePosIng);
+        // A 1 s drag to the right pans the view 5 cells and lifts the finger 100 px (1.67 cells) right of
+        // its centre: with the view on a ball 7 cells left of a small maze's centre, the finger is lifted over that maze.
+        QMazeEngine maze = gc.listChildMazeEnginPrefab.Take(gc.glcd.childMazeCount).OrderBy(e => e.transform.position.x).Last();
+        gc.player.setPosition(maze.transform.TransformPoint(new Vector3(1, 0, -1)) - new Vector3(7, 0, 0));
+        Run("wait 0.1", "drag right 1");
+        Assert.NotNull(PieceAt(Camera.main.ScreenPointToRay(Input.mousePosition).origin, out QMazeEngine lifted));
+        Assert.Same(maze, lifted);
         Assert.False(gm.gamePanel.isChangePosIng);
         StartLevel("modlestandard");
         Run("tap 0 0");
