@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -220,6 +221,14 @@ public class JobTests
         string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
         Assert.Contains("AudioKey=0", prefs);
         Assert.Contains("isXiGuanRightHandKey=0", prefs);
+
+        // A restart, the host run again on the same PlayerPrefs, shows the music off and plays none.
+        Process restart = Process.Start(new ProcessStartInfo("dotnet", "Example.dll") { WorkingDirectory = System.AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true });
+        restart.StandardInput.Write("setting\nexit\n");
+        restart.StandardInput.Close();
+        string screen = restart.StandardOutput.ReadToEnd();
+        Assert.Contains("musicImg: " + gm.settingPanel.musicSpriteList[1].name, screen);
+        Assert.DoesNotContain("bgMusic", screen);
 
         Run("modlestandard", "level 1");
         Assert.Same(gm.gamePanel.listControleButtonPos[0], gm.gamePanel.playButtonsGo.transform.parent);

@@ -136,6 +136,27 @@ public class RuleTests
     }
 
     [Fact]
+    public void EachLevelsBaseMazeHasOneExitOutsideEachSmallMazesExit()
+    {
+        foreach (string mode in new[] { "modle2x2", "modle2x2", "modlestandard" })
+        {
+            StartLevel(mode);
+            List<QVector2IntDir> exits = gc.baseMazeEngine.getExitPositionList();
+            Assert.Equal(gc.glcd.childMazeCount, exits.Count);
+            // One step from a base exit, in its direction, is a small maze's exit cell, facing back.
+            var inside = exits.Select(exit =>
+            {
+                Vector3 cell = Step(gc.baseMazeEngine.transform.TransformPoint(exit.toVector3()), exit.direction);
+                Assert.NotNull(PieceAt(cell, out QMazeEngine maze));
+                Vector3 local = maze.transform.InverseTransformPoint(cell);
+                return (Mathf.RoundToInt(local.x), Mathf.RoundToInt(-local.z), QMazeOutput.opposite[exit.direction]);
+            });
+            var childExits = gc.listChildMazeEnginPrefab.Take(gc.glcd.childMazeCount).SelectMany(e => e.getExitPositionList()).Select(e => (e.x, e.y, e.direction));
+            Assert.Equal(childExits.OrderBy(e => e), inside.OrderBy(e => e));
+        }
+    }
+
+    [Fact]
     public void TheGoalWithTooFewBeansOnlySaysSoAndTheRoundGoesOn()
     {
         StartLevel("modlestandard");

@@ -24,7 +24,7 @@ namespace weldatix.qmaze
         void Start()
         {
             isMusicOn = CommonDefine.IsOpenMusic();
-            PlayBgMusic();
+            GameManager.gameManagerInstace.settingPanel.RefreshMusicButtonShow();
         }
 
         public void PlaybuttonAudio() { PlayAudio(buttonClip); }

@@ -99,11 +99,11 @@ namespace weldatix.qmaze
             if (glcd.childMazeCount > 0)
             {
                 List<QVector2IntDir> exitPos = baseMazeEngine.getExitPositionList();
-                // The first exit is dropped only when more exist, so this never empties the list.
-                // Child exits are appended in createChildMaze.
-                if (exitPos.Count > 1)
+                // The exits of the level before are all dropped. Child exits are appended in
+                // createChildMaze.
+                if (exitPos.Count > 0)
                 {
-                    exitPos.RemoveAt(0);
+                    exitPos.Clear();
                     baseMazeEngine.setExitPositionList(exitPos);
                 }
 
@@ -196,6 +196,7 @@ namespace weldatix.qmaze
             else
             {//不需要子迷宫呢
                 baseMazeEngine.setObstaclePositionList(new List<QVector2Int>());
+                baseMazeEngine.setExitPositionList(new List<QVector2IntDir>());
                 baseMazeEngine.setStartRandomPositionCount(1);
                 baseMazeEngine.setFinishRandomPositionCount(1);
 
