@@ -236,7 +236,7 @@ public class Host
         return map.ToString();
     }
 
-    static (int, int) Cell(GameController gc, Vector3 position)
+    public static (int, int) Cell(GameController gc, Vector3 position)
     {
         Vector3 local = gc.baseMazeEngine.transform.InverseTransformPoint(position);
         return (Mathf.RoundToInt(local.x), Mathf.RoundToInt(-local.z));

@@ -115,7 +115,7 @@ static class Game
 
     public static string MapCell(Vector3 position)
     {
-        Vector3 local = gc.baseMazeEngine.transform.InverseTransformPoint(position);
-        return Mathf.RoundToInt(local.x) + " " + Mathf.RoundToInt(-local.z);
+        (int x, int y) = Host.Cell(gc, position);
+        return x + " " + y;
     }
 }

@@ -127,7 +127,7 @@ public class JobTests
         StartLevel("modle2x2");
         QMazeEngine[] mazes = gc.listChildMazeEnginPrefab.Where(e => e.getMazeData() != null).Take(2).ToArray();
         Vector3 first = mazes[0].transform.position, second = mazes[1].transform.position;
-        Run("tap " + MapCell(first + new Vector3(0, 0, 0)));
+        Run("tap " + MapCell(first));
         Assert.True(gm.gamePanel.isChangePosIng);
         Assert.False(mazes[0].getMazeData()[0][0].geometry.activeSelf);
         Run("tap " + MapCell(second), "wait 1.5");
