@@ -89,6 +89,7 @@ public class Scene
         gc.player.gameObject.AddComponent<BoxCollider>();
         gc.playerAlpha = gc.player.gameObject.AddComponent<QMaterialAlpha>();
         gc.finishTransform = Model(root, "Goal").transform;
+        gc.finishTransform.gameObject.AddComponent<BoxCollider>();
         gc.finishAlpha = gc.finishTransform.gameObject.AddComponent<QMaterialAlpha>();
         GameObject cameraGo = Child(root.transform, "Main Camera");
         cameraGo.tag = "MainCamera";

@@ -135,6 +135,15 @@ public class JobTests
         Assert.Equal(first, mazes[1].transform.position);
         Assert.True(mazes[0].getMazeData()[0][0].geometry.activeSelf);
         Assert.False(gm.gamePanel.isChangePosIng);
+
+        // The goal's collider sits under a piece of its small maze: a tap on it is a tap on that maze.
+        QMazeEngine goalMaze = gc.listChildMazeEnginPrefab.Single(e => e.transform == gc.finishTransform.parent.parent);
+        QMazeEngine other = gc.listChildMazeEnginPrefab.First(e => e.getMazeData() != null && e != goalMaze);
+        Vector3 otherAt = other.transform.position, goalMazeAt = goalMaze.transform.position;
+        Run("tap " + MapCell(otherAt), "tap " + MapCell(gc.finishTransform.position), "wait 1.5");
+        Assert.Equal(goalMazeAt, other.transform.position);
+        Assert.Equal(otherAt, goalMaze.transform.position);
+        Assert.False(gm.gamePanel.isChangePosIng);
     }
 
     [Fact]

@@ -255,9 +255,20 @@ namespace weldatix.qmaze
                 }
                 else if ((mazeChoseFirst != null) && (mazeChoseSecond == null))
                 {
-                    mazeChoseSecond = hit.collider.transform.parent.GetComponent<QMazeMover>();
-                    mazeChoseSecond.hide();
-                    StartCoroutine(ChangeChildMazeAni(mazeChoseFirst, mazeChoseSecond));
+                    if (hit.collider.transform.parent.tag == "MazeEngine")
+                    {
+                        mazeChoseSecond = hit.collider.transform.parent.GetComponent<QMazeMover>();
+                    }
+                    else if (hit.collider.transform.parent.parent.tag == "MazeEngine")
+                    {
+                        mazeChoseSecond = hit.collider.transform.parent.parent.GetComponent<QMazeMover>();
+                    }
+
+                    if (mazeChoseSecond != null)
+                    {
+                        mazeChoseSecond.hide();
+                        StartCoroutine(ChangeChildMazeAni(mazeChoseFirst, mazeChoseSecond));
+                    }
                 }
 
                 if (GameManager.gameManagerInstace.isVibrateOn)
