@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the blendable rotation that the clock icon uses, turned frame by
-// frame by the engine's frame loop, with linear ease and yoyo loops.
+// frame by the engine's frame loop, with linear ease and yoyo loops, and DOKill, which stops a
+// transform's tweens.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,6 +34,11 @@ namespace DG.Tweening
             this.by = by;
             this.duration = duration;
             running.Add(this);
+        }
+
+        internal static int Kill(Transform target)
+        {
+            return running.RemoveAll(tween => tween.target == target);
         }
 
         internal static void UpdateAll(float dt)
@@ -81,6 +87,11 @@ namespace DG.Tweening
         public static Tweener DOBlendableRotateBy(this Transform target, Vector3 byValue, float duration)
         {
             return new Tweener(target, byValue, duration);
+        }
+
+        public static int DOKill(this Component target)
+        {
+            return Tween.Kill(target.transform);
         }
     }
 

@@ -171,6 +171,7 @@ namespace weldatix.qmaze
             remindTime = GameManager.gameManagerInstace.gameController.glcd.levelTimeLimit;
             useTime = 0f;
             remainTimeText.text = remindTime.ToString();
+            timeIconTra.transform.DOKill();
             timeIconTra.transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
             timeIconTra.transform.DOBlendableRotateBy(new Vector3(0f, 0f, 90f), 1f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             GameManager.gameManagerInstace.audioManager.PlayGameStartAudio();
