@@ -53,7 +53,7 @@ public class AdmobController
     private void LoadBannerAd()
     {
         AdSize adSize = AdSize.GetCurrentOrientationAnchoredAdaptiveBannerAdSizeWithWidth(AdSize.FullWidth);
-        BannerView bannerView = new BannerView(adUnitIds[enAdType.Banner], adSize, AdPosition.Bottom);
+        bannerView = new BannerView(adUnitIds[enAdType.Banner], adSize, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
     }
@@ -192,6 +192,7 @@ public class AdmobController
     public void HandlerOnInterstitialAdClosed(object sender, System.EventArgs args)
     {
         Debug.Log("-----------------HandlerOnInterstitialAdClosed");
+        interstitialAd.Destroy();
         LoadinterstitialAd();
     }
 

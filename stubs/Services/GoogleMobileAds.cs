@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK: a plain ad service. LoadAd loads (raises OnAdLoaded), IsLoaded
-// says so, Show raises the events that a shown ad raises, in their order, and uses up the loaded ad.
+// says so, Show raises the events that a shown ad raises, in their order, and uses up the loaded ad;
+// Destroy drops an ad.
 using System;
 
 namespace GoogleMobileAds.Common
@@ -100,6 +101,11 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[admob] interstitial " + adUnitId + " shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
         }
     }
 
