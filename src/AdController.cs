@@ -56,6 +56,7 @@ public class AdController
         if (sdkType == enSDKType.Admob)
         {
             Debug.LogError("安卓端只支持穿山甲，不支持admob");
+            adDatas[sdkType].Remove(adType);
             return;
         }
         AndroidAdController.GetAdController().InitAd(adType, appId, adUnitId);

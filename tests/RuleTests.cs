@@ -68,7 +68,9 @@ public class RuleTests
         CSJAdActivity.adKinds.Clear();
         ads.InitAd(enSDKType.Admob, enAdType.Banner, "app", "banner");
         ads.InitAd(enSDKType.CSJ, enAdType.Banner, "app", "banner");
-        Assert.Empty(CSJAdActivity.adKinds);
+        Assert.Equal(new[] { "1" }, CSJAdActivity.adKinds);
+        CSJAdActivity.adKinds.Clear();
+        ads.InitAd(enSDKType.CSJ, enAdType.Banner, "app", "banner");
         ads.InitAd(enSDKType.CSJ, enAdType.Rewarded, "app", "video");
         Assert.Equal(new[] { "3" }, CSJAdActivity.adKinds);
         CSJAdActivity.adKinds.Clear();
