@@ -574,10 +574,10 @@ public class CommonDefine
     public static int RandomWeightHit(int min, int max, float weight = 1)
     {
         //min~max间每个数的权重和
-        long sum = 0;
+        double sum = 0;
         for (int i = min; i <= max; i++)
         {
-            sum += (long)Math.Pow(i, weight);
+            sum += Math.Pow(i, weight);
         }
         //权重归一化指定概率分布数组
         double[] rates;
