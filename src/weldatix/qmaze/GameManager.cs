@@ -58,14 +58,15 @@ namespace weldatix.qmaze
         {
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-            // A newer manager replaces the existing one and destroys its object, so the static
-            // reference always points at the latest scene's instance.
+            // A newer manager replaces the existing one, takes over its ad timer and destroys its
+            // object, so the static reference always points at the latest scene's instance.
             if (gameManagerInstace == null)
             {
                 gameManagerInstace = this;
             }
             else
             {
+                lastShowAdTime = gameManagerInstace.lastShowAdTime;
                 DestroyImmediate(gameManagerInstace.gameObject);
                 gameManagerInstace = this;
             }
