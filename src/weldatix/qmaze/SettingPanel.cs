@@ -111,10 +111,6 @@ namespace weldatix.qmaze
         {
             GameManager.gameManagerInstace.isVibrateOn = !GameManager.gameManagerInstace.isVibrateOn;
             RefreshVibrateButtonShow();
-            if (GameManager.gameManagerInstace.isVibrateOn)
-            {
-                Handheld.Vibrate();
-            }
         }
 
         /// <summary>
