@@ -86,10 +86,8 @@ public class Scene
         gc.huangDouHolderTra = Child(root.transform, "HuangDouHolder").transform;
         gc.player = Model(root, "Player").AddComponent<QPuzzleGamePlayer>();
         gc.player.gameObject.tag = "Player";
-        gc.player.gameObject.AddComponent<BoxCollider>();
         gc.playerAlpha = gc.player.gameObject.AddComponent<QMaterialAlpha>();
         gc.finishTransform = Model(root, "Goal").transform;
-        gc.finishTransform.gameObject.AddComponent<BoxCollider>();
         gc.finishAlpha = gc.finishTransform.gameObject.AddComponent<QMaterialAlpha>();
         GameObject cameraGo = Child(root.transform, "Main Camera");
         cameraGo.tag = "MainCamera";
@@ -145,10 +143,12 @@ public class Scene
         return go;
     }
 
+    // A 3D model with its material and, as a Unity primitive has, a collider that taps hit.
     static GameObject Model(GameObject root, string name)
     {
         GameObject go = Child(root.transform, name);
         go.AddComponent<MeshRenderer>().material = new Material { name = name };
+        go.AddComponent<BoxCollider>();
         return go;
     }
 
