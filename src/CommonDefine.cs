@@ -559,7 +559,7 @@ public class CommonDefine
             {
                 return i;
             }
-            temp = (int)((double)temp + rates[i] * number);
+            temp = (int)(temp + rates[i] * number);
         }
         return 0;
     }
@@ -584,7 +584,7 @@ public class CommonDefine
         rates = new double[max-min+1];
         for (int i = min; i <= max; i++)
         {
-            rates[max-i] = (double)Math.Pow(i, weight) / sum;//数组反转
+            rates[max-i] = Math.Pow(i, weight) / sum;//数组反转
         }
         return RandomHit(rates) + min;//数组恢复
     }

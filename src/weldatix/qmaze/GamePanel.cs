@@ -325,7 +325,7 @@ namespace weldatix.qmaze
                 return;
             }
 
-            dragTargetPos = (Vector2)Input.mousePosition;
+            dragTargetPos = Input.mousePosition;
             Vector2 moveDrection = dragTargetPos - dragStartPos;
             Debug.Log("moveDrection = " + moveDrection);
             if (Mathf.Abs(moveDrection.x) >= Mathf.Abs(moveDrection.y))
