@@ -580,8 +580,7 @@ public class CommonDefine
             sum += Math.Pow(i, weight);
         }
         //权重归一化指定概率分布数组
-        double[] rates;
-        rates = new double[max-min+1];
+        double[] rates = new double[max-min+1];
         for (int i = min; i <= max; i++)
         {
             rates[max-i] = Math.Pow(i, weight) / sum;//数组反转

@@ -284,8 +284,7 @@ namespace weldatix.qmaze
         IEnumerator ChangeChildMazeAni(QMazeMover maze1, QMazeMover maze2)
         {
             yield return new WaitForSeconds(0.3f);
-            Vector3 pos1;
-            pos1 = maze1.transform.position;
+            Vector3 pos1 = maze1.transform.position;
             maze1.transform.position = maze2.transform.position;
             maze2.transform.position = pos1;
             GameManager.gameManagerInstace.gameController.RefreshPlayerGoal();
