@@ -230,13 +230,13 @@ namespace weldatix.qmaze
                 // Each bean removes its piece from the list, so no two beans share a piece. count
                 // must not exceed the pieces left.
                 int index = CommonDefine.RandomInt(0, listMazePiecesGo.Count - 1);
-                HuangDouPrefab mazePieceGo = Instantiate(huangDouPrefab, listMazePiecesGo[index].transform);
-                mazePieceGo.transform.localScale = new Vector3(0.33f, 0.11f, 0.33f);
-                mazePieceGo.transform.localPosition = new Vector3(0, 0.9166667f, 0.0f);
+                HuangDouPrefab huangDou = Instantiate(huangDouPrefab, listMazePiecesGo[index].transform);
+                huangDou.transform.localScale = new Vector3(0.33f, 0.11f, 0.33f);
+                huangDou.transform.localPosition = new Vector3(0, 0.9166667f, 0.0f);
                 listMazePiecesGo.RemoveAt(index);
                 // Beans stay hidden until the start animation activates them.
-                mazePieceGo.gameObject.SetActive(false);
-                listHuangDou.Add(mazePieceGo);
+                huangDou.gameObject.SetActive(false);
+                listHuangDou.Add(huangDou);
             }
         }
 
