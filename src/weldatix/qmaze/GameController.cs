@@ -348,7 +348,7 @@ namespace weldatix.qmaze
 
             // The position is reset first, so TransformPoint maps the cell offset from the origin.
             // Rows run along negative z.
-            mazeEngine.transform.position = new Vector3(0, 0, 0);
+            mazeEngine.transform.position = Vector3.zero;
             mazeEngine.transform.position = mazeEngine.transform.TransformPoint(new Vector3(rect.x, -3.0f, -rect.y));
 
             List<QVector2IntDir> finishList = new List<QVector2IntDir>();
